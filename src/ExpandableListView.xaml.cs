@@ -119,7 +119,7 @@ namespace CommonControl
             var row = FindInputRow(cat, subcat, displayName, sector, subsector, tech);
             if (row == null)
             {
-                row = new InputListviewRow(cat, subcat, displayName, sector, subsector, tech);
+                row = new InputListviewRow(cat, subcat, displayName, sector, subsector, tech, "", "", "");
                 Items.Add(row);
             }
             return row;

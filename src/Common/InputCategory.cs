@@ -1,0 +1,10 @@
+namespace Common
+{
+    public enum InputCategory
+    {
+        Electricity,
+        Building,
+        Industry,
+        Transportation,
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Common
+{
+    public class PeriodCellEditEventArgs : EventArgs
+    {
+        public PeriodDataRow? Row { get; set; }
+        public int StartPeriod { get; set; }
+        public int EndPeriod { get; set; }
+    }
+}
