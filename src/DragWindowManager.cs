@@ -152,17 +152,18 @@ namespace CommonControl
                 for (int i = 0; i < items.Count; i++)
                 {
                     TabItem item = items[i] as TabItem;
-                    if (item != null && item.Header.ToString()!= (dragWin as Window).Title)
+                    if (item != null && item.Header.ToString() == (dragWin as Window).Title)
                     {
-                        var content = dragWin.GetConent();
-                        (TargetTabControl as ITabControl).AddTabItem((dragWin as Window).Title, content);
-                        // Removed before Close, so the Closed handler finds nothing left to
-                        // remove.
-                        _allWindows.Remove(dragWin);
-                        (dragWin as Window).Close();
                         return;
                     }
                 }
+
+                var content = dragWin.GetConent();
+                (TargetTabControl as ITabControl).AddTabItem((dragWin as Window).Title, content);
+                // Removed before Close, so the Closed handler finds nothing left to
+                // remove.
+                _allWindows.Remove(dragWin);
+                (dragWin as Window).Close();
             }
         }
     }

@@ -608,7 +608,7 @@ namespace CommonControl
             if (e.ClickCount == 2)
             {
                 var row = ((sender as TextBlock).DataContext) as InputListviewRow;
-                ResetData(row, null);
+                ResetData?.Invoke(row, null);
             }
         }
 

@@ -209,12 +209,8 @@ namespace CommonControl
             set
             {
                 dataGrid.IsReadOnly = value;
-                // The paste menu is only shown when the grid is made editable and is never hidden
-                // again here.
-                if (!value)
-                {
-                    _contextMenuPaste.Visibility = Visibility.Visible;
-                }
+                // The paste menu is only shown while the grid is editable.
+                _contextMenuPaste.Visibility = value ? Visibility.Collapsed : Visibility.Visible;
             }
         }
 
@@ -365,7 +361,7 @@ namespace CommonControl
             }
 
             // remove '\r\n' from tail
-            str = str!.Remove(str.Length - 2);
+            str = str!.TrimEnd('\r', '\n');
 
             string[]? data = null;
             // Commas take precedence, so multi-line text that contains commas is split only on
@@ -374,7 +370,7 @@ namespace CommonControl
             {
                 data = str.Split(',');
             }
-            else if (str.Contains("\r\n"))
+            else if (str.Length > 0)
             {
                 data = str.Split("\r\n");
             }
@@ -383,8 +379,8 @@ namespace CommonControl
                 throw new ApplicationException("Invalid format data in clipboard.");
             }
 
-            // The range end is not checked, so extra values are written past _endPeriod.
-            for (int i = 0; i < data.Length; ++i)
+            // Values past _endPeriod are not written.
+            for (int i = 0; i < data.Length && _startPeriod + i <= _endPeriod; ++i)
             {
                 // double.Parse uses the current culture and throws on an empty or non-numeric
                 // item; values written before the failure are kept.

@@ -79,8 +79,8 @@ namespace CommonControl
 			// ツリービュー内にドロップする処理がない点に注意
 			if (content == null) return;
 
-			// This throws when the target is not an ITabControl.
-			tabControl!.AddTabItem(this.Title, content);
+			// Without an ITabControl target there is nowhere to dock the content.
+			tabControl?.AddTabItem(this.Title, content);
 		}
 
 		public void AddContent(Control content, TabItem tabItem)
