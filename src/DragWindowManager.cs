@@ -105,13 +105,13 @@ namespace CommonControl
 
             if(HitTabHeader(dragWin))
             {
-                DropOverlayVisivility(Visibility.Visible);
+                DropOverlayVisibility(Visibility.Visible);
                 
                 dragWin.OnDragEnter();
             }
             else
             {
-                DropOverlayVisivility(Visibility.Hidden);
+                DropOverlayVisibility(Visibility.Hidden);
 
                 dragWin.OnDrageLeave();
             }
@@ -121,16 +121,16 @@ namespace CommonControl
         /// Does nothing when no overlay is set. IsTabTargetOver is true only when the overlay is
         /// made visible, and Hidden keeps its layout space.
         /// </summary>
-        private void DropOverlayVisivility(Visibility visivility)
+        private void DropOverlayVisibility(Visibility visibility)
         {
             if(DropOverlay == null)
             {
                 return;
             }
 
-            DropOverlay.IsTabTargetOver = visivility == Visibility.Visible ? true : false;
+            DropOverlay.IsTabTargetOver = visibility == Visibility.Visible;
 
-            DropOverlay.Visibility = visivility;
+            DropOverlay.Visibility = visibility;
         }
 
         /// <summary>
@@ -145,7 +145,7 @@ namespace CommonControl
 
             if(HitTabHeader(dragWin))
             {
-                DropOverlayVisivility(Visibility.Hidden);
+                DropOverlayVisibility(Visibility.Hidden);
 
                 var items = TargetTabControl.Items;
 

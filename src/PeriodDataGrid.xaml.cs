@@ -17,7 +17,7 @@ namespace CommonControl
     {
         DragDropHelper _dragDropHelper = new DragDropHelper();
 
-        #region cunstructor
+        #region constructor
 
         public event EventHandler? PropertyChanged;
         public event EventHandler<PeriodCellEditEventArgs>? PeriodCellEdited;
@@ -391,7 +391,7 @@ namespace CommonControl
         }
 
         #endregion
-        #region event hander of control
+        #region event handler of control
 
         /// <summary>
         /// Non-period columns cancel the edit so no value is stored; other columns are committed by
